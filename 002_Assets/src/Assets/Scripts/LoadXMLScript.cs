@@ -1,0 +1,96 @@
+using UnityEngine;
+using System.Xml;
+using System.IO;
+
+
+
+public class LoadXMLScript : MonoBehaviour {
+	public int block_num;
+	
+	
+	
+	public int sid;
+	public int mid;
+	public int id;
+	public string[] stytleId=new string[2];
+	
+	//存储轮盘.
+	public static void SaveRoullettesList(){
+			//创建一个新的XML文档
+			//创建一个xmlNode标示 xml头 "1.0" 标准格式  "utf-8"  编码方式   "yes" 是否独立
+		   XmlDocument doc=new XmlDocument();
+		   XmlDeclaration decl= doc.CreateXmlDeclaration("1.0","utf-8","yes");
+		   doc.AppendChild(decl);
+		
+		   //创建一个根节点（一级）-例如 Roulettes
+		   XmlNode root=doc.CreateElement("Roulettes");
+		   
+	
+		 for(int i=0;i<ScrollView.RoullettesList.Count;i++){
+		   Roulette rl=(Roulette)ScrollView.RoullettesList[i];
+		   //创建二级节点
+		   XmlElement element1=doc.CreateElement("Roulette");
+		   
+		   //给"Roulette"节点添加属性name
+		   element1.SetAttribute("name",rl.name);
+		   element1.SetAttribute("sid",rl.styleId.ToString());
+		   root.AppendChild(element1);
+	
+           for(int j=0;j<rl.namesList.Count;j++){
+               XmlElement e=doc.CreateElement("Item");
+		       e.SetAttribute("name",(string)rl.namesList[j]);	   
+			   element1.AppendChild(e);	
+				}
+		   }
+		   
+		   //把一级节点添加到返回
+		   doc.AppendChild(root);
+		   //保存XML文件
+		   doc.Save(Application.persistentDataPath+"//Roulette.xml");
+	}
+	
+	public static void LoadRoullettesList(){
+		//文件不存在直接返回.
+		if(!File.Exists(Application.persistentDataPath+"//Roulette.xml")){
+			return;
+		}	
+		 FileStream fs=new FileStream(Application.persistentDataPath+"//Roulette.xml",FileMode.Open,FileAccess.Read,FileShare.Read);
+		//用FileStream获取文件，然后将它加载到XmlTextReader中
+		XmlTextReader wjfxml=new XmlTextReader(fs);
+		wjfxml.XmlResolver=null;
+		  ScrollView.RoullettesList.Clear();
+		XmlDocument wjfdoc=new XmlDocument();	
+		wjfdoc.Load(wjfxml);
+		wjfxml.Close();
+		
+		//初步查找到根节点.
+		XmlNode node=wjfdoc.SelectSingleNode("Roulettes");
+		
+		XmlNodeList xnl=node.ChildNodes;
+		foreach(XmlNode firstnode in xnl)
+		{
+		
+		//解析名为Roulette的节点.
+		XmlElement xe1=(XmlElement)(firstnode);
+		Roulette rl=new Roulette(xe1.GetAttribute("name"));
+        rl.styleId=int.Parse(xe1.GetAttribute("sid"));
+		
+		//通过相应的Roulette节点，获得其子集节点
+		XmlNodeList xxnl=xe1.ChildNodes;
+		
+		foreach(XmlNode lastNode in xxnl)
+		{
+			   XmlElement xe2=(XmlElement)(lastNode);
+		     rl.namesList.Add(xe2.GetAttribute("name"));		
+			
+		}	
+		 ScrollView.RoullettesList.Add(rl);
+		}
+		
+	}
+	
+	
+	
+	
+	
+}

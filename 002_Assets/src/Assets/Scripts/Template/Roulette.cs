@@ -1,0 +1,16 @@
+using System.Collections;
+using System.Xml.Serialization;
+
+public class Roulette
+{
+    public string name;
+    public int styleId;
+    public int moreStyleId=-1;
+    public ArrayList namesList = new ArrayList();
+    public ArrayList templeteList = new ArrayList();
+
+    public Roulette(string name)
+    {
+        this.name = name;
+    }
+}

@@ -1,0 +1,69 @@
+using UnityEngine;
+using System.Xml;
+using System.IO;
+
+public class XMLScript {
+	
+	
+	
+	public static void SaveTemplateList(){
+		  XmlDocument doc=new XmlDocument();
+		  XmlDeclaration decl= doc.CreateXmlDeclaration("1.0","utf-8","yes");
+		  doc.AppendChild(decl);
+		  XmlNode root=doc.CreateElement("Templates");
+		  
+		  XmlElement element1=doc.CreateElement("Template");		   
+		  element1.SetAttribute("name","templateID");		   
+		  root.AppendChild(element1);
+		  for(int j=0;j<EditScenesScript1.RouletteTemplateList.Count;j++){
+               XmlElement e=doc.CreateElement("Item");
+		       e.SetAttribute("name",(string)EditScenesScript1.RouletteTemplateList[j]);	   
+			   element1.AppendChild(e);	
+		   }
+		  doc.AppendChild(root);
+		  //保存XML文件
+		  doc.Save(Application.persistentDataPath+"//Template.xml");
+	}
+	
+
+	public static void LoadTemplateList(){
+		//文件不存在直接返回.
+		if(!File.Exists(Application.persistentDataPath+"//Template.xml")){
+			
+			return;
+		}	
+		 FileStream fs=new FileStream(Application.persistentDataPath+"//Template.xml",FileMode.Open,FileAccess.Read,FileShare.Read);
+		//用FileStream获取文件，然后将它加载到XmlTextReader中
+		XmlTextReader wjfxml=new XmlTextReader(fs);
+		wjfxml.XmlResolver=null;
+		  EditScenesScript1.RouletteTemplateList.Clear();
+		XmlDocument wjfdoc=new XmlDocument();	
+		wjfdoc.Load(wjfxml);
+		wjfxml.Close();
+		
+		//初步查找到根节点.
+		XmlNode node=wjfdoc.SelectSingleNode("Templates");
+		
+		XmlNodeList xnl=node.ChildNodes;
+		foreach(XmlNode firstnode in xnl)
+		{
+		
+		//解析名为Template的节点.
+		XmlElement xe1=(XmlElement)(firstnode);
+		
+		//通过相应的Template节点，获得其子集节点
+		XmlNodeList xxnl=xe1.ChildNodes;
+		
+		foreach(XmlNode lastNode in xxnl)
+		{
+			   XmlElement xe2=(XmlElement)(lastNode);
+		     EditScenesScript1.RouletteTemplateList.Add(xe2.GetAttribute("name"));		
+			
+		}	
+		
+		}
+		Debug.Log("path "+Application.persistentDataPath);
+	}
+	
+	
+}
