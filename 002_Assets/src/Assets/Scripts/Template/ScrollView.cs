@@ -526,7 +526,7 @@ public class ScrollView : MonoBehaviour
                 int cout = (int)str.Length / 4;
                 for (int j = 1; j < cout + 1; j++)
                 {
-                    string news = str.Insert(j * 4, "\n");
+                    string news = str.Insert(j * 5 - 1, "\n");
                     str = news;
                 }
             }
