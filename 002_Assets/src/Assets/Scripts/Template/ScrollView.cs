@@ -52,6 +52,7 @@ public class ScrollView : MonoBehaviour
             audio[0].Play();
         }
         int value = int.Parse(name);
+        ContrlScript.component = new string[14];
         switch (value)
         {
             case 0:
