@@ -17,7 +17,7 @@ public class XMLScript {
 		  root.AppendChild(element1);
 		  for(int j=0;j<EditScenesScript1.RouletteTemplateList.Count;j++){
                XmlElement e=doc.CreateElement("Item");
-		       e.SetAttribute("name",(string)EditScenesScript1.RouletteTemplateList[j]);	   
+		       e.SetAttribute("name",EditScenesScript1.RouletteTemplateList[j].ToString());	   
 			   element1.AppendChild(e);	
 		   }
 		  doc.AppendChild(root);
@@ -57,7 +57,7 @@ public class XMLScript {
 		foreach(XmlNode lastNode in xxnl)
 		{
 			   XmlElement xe2=(XmlElement)(lastNode);
-		     EditScenesScript1.RouletteTemplateList.Add(xe2.GetAttribute("name"));		
+		     EditScenesScript1.RouletteTemplateList.Add(int.Parse(xe2.GetAttribute("name")));		
 			
 		}	
 		
