@@ -47,6 +47,7 @@ public class PopupWindow : MonoBehaviour
 
     void OnEnable()
     {
-        transform.GetComponent<AudioSource>().audio.Play();
+        if (SetScenesScript.is_Sound_on)
+            transform.GetComponent<AudioSource>().audio.Play();
     }
 }
