@@ -34,6 +34,10 @@ public class ShopScript : MonoBehaviour
 	void Update ()
     {
         touch.getMousePos();
+        if (Input.GetKeyDown(KeyCode.Escape))
+        {
+            Application.Quit();
+        }
         if (touch.touchCount == 1)
         {
             if (touch.mousePhase == TouchPhase.Ended && back.HitTest(touch.mousePos1))
@@ -72,10 +76,12 @@ public class ShopScript : MonoBehaviour
             }
             else if (touch.mousePhase == TouchPhase.Ended && reloadTexture.HitTest(touch.mousePos1))
             {
+                Store.Restore(gameObject);
             }
             if (touch.mousePhase == TouchPhase.Ended && list.transform.GetChild(2).guiTexture.HitTest(touch.mousePos1))
             {
                 waitMonent.enabled = true;
+                Store.Purchase(gameObject, "zhuanpan_quguanggao");
             }
         }
     }
