@@ -44,6 +44,7 @@ namespace Example
             Label("text", 0, 0.05f, "", notice.transform).gameObject.AddComponent<changeGUITextColor>().myColor = new Color(0.9f, 0.3f, 0.1f, 1);
             Gui("frame", 0, -0.05f, "notice_frame", notice.transform, 200, 40);
             Gui("ok", 0, -0.3f, null, notice.transform);
+            // ScrollView pages the list by its own x: 4, the width of a page of three columns.
             var menu = Obj("ScrollView", null, 4, 0).AddComponent<ScrollView>();
             menu.mainCamera = camera;
             menu.camera2 = camera2;

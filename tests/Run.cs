@@ -19,7 +19,7 @@ namespace Tests
     {
         static readonly Dictionary<FieldInfo, object> initial = typeof(ScrollView).Assembly.GetTypes()
             .SelectMany(t => { RuntimeHelpers.RunClassConstructor(t.TypeHandle); return t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic); })
-            .Where(f => !f.IsLiteral).ToDictionary(f => f, f => Copy(f.GetValue(null)));
+            .Where(f => !f.IsLiteral && !f.IsInitOnly).ToDictionary(f => f, f => Copy(f.GetValue(null)));
 
         readonly StringWriter output = new StringWriter();
         readonly TextPlayer player;

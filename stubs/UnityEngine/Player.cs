@@ -60,7 +60,7 @@ namespace UnityEngine
             return go;
         }
 
-        // The types a test or the host must know to find objects; every object of the level, depth first.
+        // Every object of the loaded level (and those kept across loads), depth first.
         public static IEnumerable<GameObject> Objects() => roots.ToArray().SelectMany(Subtree);
         internal static IEnumerable<GameObject> ActiveObjects() => Objects().Where(o => o.activeInHierarchy);
 
@@ -76,8 +76,6 @@ namespace UnityEngine
             loadedLevel = index;
             Wake(roots.Skip(first).ToArray().SelectMany(Subtree).ToList());
         }
-
-        public static iPhoneKeyboard keyboard => iPhoneKeyboard.open;
 
         // Types into the open keyboard and finishes it; false when none is open.
         public static bool Type(string text)
