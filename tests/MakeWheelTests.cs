@@ -7,7 +7,7 @@ namespace Tests
     public class MakeWheelTests
     {
         // From level 1: a name, then each item in a box of its own, then NextStep; what level 3 shows.
-        static string Make(Run run, string name, params string[] items)
+        internal static string Make(Run run, string name, params string[] items)
         {
             run.Do("tap input", "type " + name, "tap next");
             for (int i = 0; i < items.Length; i++)

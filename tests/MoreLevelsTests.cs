@@ -19,8 +19,7 @@ namespace Tests
 
             run.Do("tap window/cancel", "tap back", "wait 1");
             for (int i = 0; i < 3; i++) run.Do("drag EditScenes -60 0", "wait 1");
-            string screen = run.Do("tap input", "type x", "tap next", "tap InputList/0/hint", "type a", "tap InputList/1/hint", "type b", "tap NextStep");
-            Assert.Contains("wheel/panel [extra_1]", screen);
+            Assert.Contains("wheel/panel [extra_1]", MakeWheelTests.Make(run, "x", "a", "b"));
         }
 
         [Fact]
