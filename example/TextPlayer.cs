@@ -130,6 +130,7 @@ namespace Example
             output.WriteLine("level " + Player.loadedLevel + " " + Player.loadedLevelName);
             foreach (var played in Player.sounds.Skip(soundsBefore).GroupBy(s => s))
                 output.WriteLine("  sound " + played.Key + (played.Count() > 1 ? " x" + played.Count() : ""));
+            Camera camera = Camera.main;
             foreach (var go in Player.Objects().Where(o => o.activeInHierarchy))
             {
                 string path = Path(go);
@@ -138,7 +139,7 @@ namespace Example
                 if (go.GetComponent<GUIText>() is GUIText t && t.enabled && t.text != null)
                     output.WriteLine("  " + path + " \"" + Escape(t.text) + "\"");
                 Renderer r = go.renderer;
-                if (r != null && !r.enabled || !OnScreen(go, out string at)) continue;
+                if (r != null && !r.enabled || !OnScreen(camera, go, out string at)) continue;
                 if (go.GetComponent<TextMesh>() is TextMesh m)
                 {
                     if (m.text != null) output.WriteLine("  " + path + " \"" + Escape(m.text) + "\" " + at);
@@ -148,11 +149,11 @@ namespace Example
             }
         }
 
-        static bool OnScreen(GameObject go, out string at)
+        static bool OnScreen(Camera camera, GameObject go, out string at)
         {
             at = "";
-            if (Camera.main == null) return false;
-            Vector3 p = Camera.main.WorldToScreenPoint(go.transform.position);
+            if (camera == null) return false;
+            Vector3 p = camera.WorldToScreenPoint(go.transform.position);
             at = "@" + Math.Round(p.x) + "," + Math.Round(p.y);
             return p.x >= 0 && p.x <= Screen.width && p.y >= 0 && p.y <= Screen.height;
         }
