@@ -47,6 +47,23 @@ namespace Tests
         }
 
         [Fact]
+        public void The_shop_exit_leaves_no_wheel_state_behind()
+        {
+            using var run = new Run();
+            run.Do("tap List/0", "wait 1", "drag EditScenes -60 0");
+            MakeWheelTests.Make(run, "周末", "爬山", "看电影");
+            run.Do("tap leave", "tap List/2", "tap removeAd", "tap back", "drag List/4 -100 0");
+            string screen = run.Do("tap List/9");
+            Assert.Contains("wheel/panel [style_3]", screen);
+            Assert.Contains("text \"看电影\"", screen);
+
+            run.Do("tap leave", "tap List/2", "tap start", "wait 1", "tap removeAd", "tap back", "tap List/3", "tap start", "wait 1");
+            Assert.True(Run.Find("wheel").rigidbody.angularVelocity.magnitude > 1);
+            screen = run.Do("wait 20");
+            Assert.Contains("window/text \"你选择的是： " + ContrlScript.component[Under("wheel", 10)] + "\"", screen);
+        }
+
+        [Fact]
         public void The_pointer_hides_the_arrow_and_stops_with_the_window_sound_and_no_text()
         {
             using var run = new Run();

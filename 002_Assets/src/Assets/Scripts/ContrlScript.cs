@@ -338,6 +338,11 @@ public class ContrlScript : MonoBehaviour
             }
              else if(touchs.mousePhase==TouchPhase.Ended&&removeAd.HitTest(touchs.mousePos1))
             {
+                ScrollView.Rendering = false;
+                ScrollView.selectDefine = false;
+                ScrollView.create = false;
+                ScrollView.Template_index = -1;
+                ContrlScript.rotation = false;
                 Application.LoadLevel("ShopSecnes");
         }}
 		if (ScrollView.Rendering == true)//选择样式时候,刻度文本隐藏
