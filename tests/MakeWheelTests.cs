@@ -55,6 +55,25 @@ namespace Tests
         }
 
         [Fact]
+        public void Items_follow_their_boxes_when_filled_out_of_order_retyped_deleted_or_left_empty()
+        {
+            using var run = new Run();
+            run.Do("tap List/0", "tap input", "type 作废", "tap next", "tap InputList/0/hint", "type x", "tap LastStep");
+            run.Do("tap input", "type abc", "tap next", "tap AddItem", "tap AddItem");
+            foreach (var (box, item) in new[] { (3, "d"), (0, "a"), (1, "b"), (2, "c"), (1, "B") })
+                run.Do("tap InputList/" + box + "/hint", "type " + item);
+            run.Do("tap InputList/1/delete", "tap AddItem");
+            Assert.Equal(new object[] { "d", "a", "c" }, Last.namesList.ToArray());
+            string screen = run.Do("tap NextStep");
+            foreach (string item in new[] { "a", "c", "d", "" })
+                Assert.Contains("text \"" + item + "\"", screen);
+            Assert.DoesNotContain("text \"B\"", screen);
+            Assert.DoesNotContain("作废", File.ReadAllText(Path.Combine(run.data, "Roulette.xml")));
+            Assert.Contains("window/text \"你选择的是：", run.Do("tap start", "wait 20"));
+            Run.NoExceptions();
+        }
+
+        [Fact]
         public void Length_rules_box_limits_and_items_after_the_yes_no_wheel()
         {
             using var run = new Run();

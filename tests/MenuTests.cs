@@ -24,6 +24,7 @@ namespace Tests
             Assert.Contains("List/9/name \"abcd\\nefgh\\nij\" @80,320", next);
             Assert.DoesNotContain("List/0/title", next);
             Assert.Contains("List/0/title [menu_zh_0] @80,320", run.Do("drag List/9 100 0"));
+            Assert.Contains("List/9/name", run.Do("drag List/4 100 0", "drag List/4 -100 0"));
         }
 
         [Fact]

@@ -11,6 +11,9 @@ namespace Tests
         {
             using var run = new Run();
             run.Do("tap List/0", "tap moreButton");
+            var dot = Run.Find("pageSelected").transform.localPosition;
+            Assert.DoesNotContain("sound page", run.Do("drag listObj/1 60 0", "wait 1", "drag listObj/1 -60 0", "wait 1"));
+            Assert.Equal(dot, Run.Find("pageSelected").transform.localPosition);
             Assert.Contains("window/text \" 是否确定新增 ?\"", run.Do("tap listObj/1"));
             Assert.StartsWith("level 1", run.Do("tap window/confirm"));
             Assert.Equal("extra_1", Run.Find("List/5").renderer.material.mainTexture.name);

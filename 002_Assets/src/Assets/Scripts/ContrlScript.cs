@@ -246,7 +246,7 @@ public class ContrlScript : MonoBehaviour
 		{  
 			
 			//component:文本
-			string temp=component[i];
+			string temp=component[i] ?? string.Empty;
 			GameObject go=guauges.transform.GetChild(i).gameObject; 
             if (ScrollView.Template_index != 4)
             {//不是指针,文本显示中心放大

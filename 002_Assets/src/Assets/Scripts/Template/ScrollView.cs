@@ -325,7 +325,7 @@ public class ScrollView : MonoBehaviour
                                 index = 0;
                                 page = 0;
                             }
-                            if (page < 0)
+                            if (page <= 0)
                             {
                                 page = 0;
                             }

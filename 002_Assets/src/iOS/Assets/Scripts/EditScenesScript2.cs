@@ -66,6 +66,7 @@ public class EditScenesScript2 : MonoBehaviour
             {
                 audio.Play();
             }
+            ScrollView.RoullettesList.RemoveAt(ScrollView.RoullettesList.Count - 1);
             Application.LoadLevel(1);
         }
         else if (touch.mousePhase == TouchPhase.Ended && NextStep.HitTest(touch.mousePos1))
@@ -161,6 +162,8 @@ public class EditScenesScript2 : MonoBehaviour
                 inputText = keyboard.text.Substring(0, Mathf.Min(8, keyboard.text.Length));
             if (keyboard.done && inputText != null)
             {
+                if (!list.transform.GetChild(tag).transform.GetChild(2).GetComponent<GUITexture>().enabled)
+                    m.namesList.Remove(list.transform.GetChild(tag).transform.GetChild(0).GetComponent<GUIText>().text);
                 list.transform.GetChild(tag).transform.GetChild(2).GetComponent<GUITexture>().enabled = false;
                 list.transform.GetChild(tag).transform.GetChild(0).GetComponent<GUIText>().text = inputText;
                 ContrlScript.component[tag] = inputText;
@@ -181,7 +184,9 @@ public class EditScenesScript2 : MonoBehaviour
                          .guiTexture.HitTest(touch.mousePos1))
                 {
                     Destroy(list.transform.GetChild(i).gameObject);
-                    (ScrollView.RoullettesList[ScrollView.RoullettesList.Count - 1] as Roulette).namesList.RemoveAt(i);
+                    if (!list.transform.GetChild(i).transform.GetChild(2).guiTexture.enabled)
+                        (ScrollView.RoullettesList[ScrollView.RoullettesList.Count - 1] as Roulette).namesList.Remove(list.transform.GetChild(i).transform.GetChild(0).guiText.text);
+                    System.Array.Copy(ContrlScript.component, i + 1, ContrlScript.component, i, ContrlScript.component.Length - i - 1);
                     break;
                 }
             }

@@ -109,7 +109,7 @@ public class MoreTemplate : MonoBehaviour
                         if (page < listCount / 9)
                         {
                             page = page + 1;
-                            pageSelected.transform.localPosition = pageSelected.transform.localPosition + new Vector3(0.15f * page, 0, 0);
+                            pageSelected.transform.localPosition = pageSelected.transform.localPosition + new Vector3(0.15f, 0, 0);
                             if (SetScenesScript.is_Sound_on)
                             {
                                 audio[1].Play();
@@ -144,6 +144,10 @@ public class MoreTemplate : MonoBehaviour
                             {
                                 audio[1].Play();
                             }
+                        }
+                        else
+                        {
+                            page = 0;
                         }
                         curMouseWorldPoint = new Vector3(-index * page, 0, 0);
                     }
