@@ -18,7 +18,7 @@ namespace Tests
             return run.Do("tap NextStep");
         }
 
-        static Roulette Last => (Roulette)ScrollView.RoullettesList[ScrollView.RoullettesList.Count - 1];
+        static Roulette Last => (Roulette)ScrollView.RoulettesList[ScrollView.RoulettesList.Count - 1];
 
         [Fact]
         public void A_wheel_made_of_a_name_a_style_and_items_is_saved_and_spun()

@@ -11,8 +11,8 @@ namespace Tests
             using var first = new Run();
             var saved = new Roulette("abcdefghij") { styleId = 1 };
             saved.namesList.AddRange(new[] { "x", "y" });
-            ScrollView.RoullettesList.Add(saved);
-            LoadXMLScript.SaveRoullettesList();
+            ScrollView.RoulettesList.Add(saved);
+            LoadXMLScript.SaveRoulettesList();
 
             using var run = new Run(first.data);
             for (int i = 0; i < 9; i++)

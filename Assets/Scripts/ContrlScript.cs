@@ -79,7 +79,7 @@ public class ContrlScript : MonoBehaviour
         if(ScrollView.selectDefine)//自定义大轮盘
         {
         	
-            Roulette r=(Roulette)ScrollView.RoullettesList[ScrollView.ID-9];
+            Roulette r=(Roulette)ScrollView.RoulettesList[ScrollView.ID-9];
             r.namesList.CopyTo(component);
             guaugeNum=r.namesList.Count;           
             if (r.styleId >= 5)

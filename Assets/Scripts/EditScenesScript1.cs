@@ -178,7 +178,7 @@ public class EditScenesScript1 : MonoBehaviour
             Roulette m = new Roulette(inputText + string.Empty);
             m.name = inputText;
             m.styleId = Styleindex;
-            ScrollView.RoullettesList.Add(m);
+            ScrollView.RoulettesList.Add(m);
             Application.LoadLevel(2);
         }
         else if (myTouch.mousePhase == TouchPhase.Ended && back.HitTest(myTouch.mousePos1))

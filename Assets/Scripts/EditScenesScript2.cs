@@ -66,7 +66,7 @@ public class EditScenesScript2 : MonoBehaviour
             {
                 audio.Play();
             }
-            ScrollView.RoullettesList.RemoveAt(ScrollView.RoullettesList.Count - 1);
+            ScrollView.RoulettesList.RemoveAt(ScrollView.RoulettesList.Count - 1);
             Application.LoadLevel(1);
         }
         else if (touch.mousePhase == TouchPhase.Ended && NextStep.HitTest(touch.mousePos1))
@@ -75,7 +75,7 @@ public class EditScenesScript2 : MonoBehaviour
             {
                 audio.Play();
             }
-            LoadXMLScript.SaveRoullettesList();
+            LoadXMLScript.SaveRoulettesList();
             Application.LoadLevel(3);
         }
         else if (touch.mousePhase == TouchPhase.Ended && AddItem.HitTest(touch.mousePos1))
@@ -155,7 +155,7 @@ public class EditScenesScript2 : MonoBehaviour
         }
         if (keyboard != null)
         {
-            Roulette m = ScrollView.RoullettesList[ScrollView.RoullettesList.Count - 1] as Roulette;
+            Roulette m = ScrollView.RoulettesList[ScrollView.RoulettesList.Count - 1] as Roulette;
             if (System.Text.Encoding.UTF8.GetByteCount(keyboard.text) <= 16)
                 inputText = keyboard.text;
             else
@@ -185,7 +185,7 @@ public class EditScenesScript2 : MonoBehaviour
                 {
                     Destroy(list.transform.GetChild(i).gameObject);
                     if (!list.transform.GetChild(i).transform.GetChild(2).guiTexture.enabled)
-                        (ScrollView.RoullettesList[ScrollView.RoullettesList.Count - 1] as Roulette).namesList.Remove(list.transform.GetChild(i).transform.GetChild(0).guiText.text);
+                        (ScrollView.RoulettesList[ScrollView.RoulettesList.Count - 1] as Roulette).namesList.Remove(list.transform.GetChild(i).transform.GetChild(0).guiText.text);
                     System.Array.Copy(ContrlScript.component, i + 1, ContrlScript.component, i, ContrlScript.component.Length - i - 1);
                     break;
                 }

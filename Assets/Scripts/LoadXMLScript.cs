@@ -15,7 +15,7 @@ public class LoadXMLScript : MonoBehaviour {
 	public string[] stytleId=new string[2];
 	
 	//存储轮盘.
-	public static void SaveRoullettesList(){
+	public static void SaveRoulettesList(){
 			//创建一个新的XML文档
 			//创建一个xmlNode标示 xml头 "1.0" 标准格式  "utf-8"  编码方式   "yes" 是否独立
 		   XmlDocument doc=new XmlDocument();
@@ -26,8 +26,8 @@ public class LoadXMLScript : MonoBehaviour {
 		   XmlNode root=doc.CreateElement("Roulettes");
 		   
 	
-		 for(int i=0;i<ScrollView.RoullettesList.Count;i++){
-		   Roulette rl=(Roulette)ScrollView.RoullettesList[i];
+		 for(int i=0;i<ScrollView.RoulettesList.Count;i++){
+		   Roulette rl=(Roulette)ScrollView.RoulettesList[i];
 		   //创建二级节点
 		   XmlElement element1=doc.CreateElement("Roulette");
 		   
@@ -49,7 +49,7 @@ public class LoadXMLScript : MonoBehaviour {
 		   doc.Save(Application.persistentDataPath+"//Roulette.xml");
 	}
 	
-	public static void LoadRoullettesList(){
+	public static void LoadRoulettesList(){
 		//文件不存在直接返回.
 		if(!File.Exists(Application.persistentDataPath+"//Roulette.xml")){
 			return;
@@ -58,7 +58,7 @@ public class LoadXMLScript : MonoBehaviour {
 		//用FileStream获取文件，然后将它加载到XmlTextReader中
 		XmlTextReader wjfxml=new XmlTextReader(fs);
 		wjfxml.XmlResolver=null;
-		  ScrollView.RoullettesList.Clear();
+		  ScrollView.RoulettesList.Clear();
 		XmlDocument wjfdoc=new XmlDocument();	
 		wjfdoc.Load(wjfxml);
 		wjfxml.Close();
@@ -84,7 +84,7 @@ public class LoadXMLScript : MonoBehaviour {
 		     rl.namesList.Add(xe2.GetAttribute("name"));		
 			
 		}	
-		 ScrollView.RoullettesList.Add(rl);
+		 ScrollView.RoulettesList.Add(rl);
 		}
 		
 	}

@@ -7,7 +7,7 @@ public class Roulette
     public int styleId;
     public int moreStyleId=-1;
     public ArrayList namesList = new ArrayList();
-    public ArrayList templeteList = new ArrayList();
+    public ArrayList templateList = new ArrayList();
 
     public Roulette(string name)
     {

@@ -13,7 +13,7 @@ public class ScrollView : MonoBehaviour
     public static bool create = false;
     public static int index = 0;
     public static bool English = false;
-    public static ArrayList RoullettesList = new ArrayList();
+    public static ArrayList RoulettesList = new ArrayList();
     public static string block_name;
     public GameObject mainCamera;
     public GameObject camera2;
@@ -184,7 +184,7 @@ public class ScrollView : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-        LoadXMLScript.LoadRoullettesList();
+        LoadXMLScript.LoadRoulettesList();
         XMLScript.LoadTemplateList();
         myTouch = new MyTouch();
         //创建列表
@@ -519,9 +519,9 @@ public class ScrollView : MonoBehaviour
     {
         listObj = GameObject.Find("List");
         curMouseWorldPoint = listObj.transform.localPosition;
-        for (int i = 0; i < RoullettesList.Count; i++)
+        for (int i = 0; i < RoulettesList.Count; i++)
         {
-            string str = ((Roulette)RoullettesList[i]).name;
+            string str = ((Roulette)RoulettesList[i]).name;
             if (str.Length > 4)
             {
                 int cout = (int)str.Length / 4;
