@@ -7,7 +7,7 @@ public class EditScenesScript1 : MonoBehaviour
     public GameObject listObj;
     public GameObject AddObject;
 
-    private Vector3 priveMousePosition;
+    private Vector3 previousMousePosition;
     private Vector3 curMouseWorldPoint;
     private int listCount;
     private int moveDir;
@@ -83,15 +83,15 @@ public class EditScenesScript1 : MonoBehaviour
             {//物体水平移动
                 if (isMousePressed)
                 {
-                    Vector3 videoScreenPosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, listObj.transform.position.z);
-                    float dw = Camera.main.ScreenToWorldPoint(videoScreenPosition).x - Camera.main.ScreenToWorldPoint(priveMousePosition).x;
+                    Vector3 newMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, listObj.transform.position.z);
+                    float delta = Camera.main.ScreenToWorldPoint(newMousePosition).x - Camera.main.ScreenToWorldPoint(previousMousePosition).x;
                     if (Mathf.Abs(moveDist - myTouch.mousePos1.x) > 10)
                     {
-                        curMouseWorldPoint = new Vector3(listObj.transform.localPosition.x + dw, 0, 0);
-                        listObj.transform.localPosition = new Vector3(listObj.transform.localPosition.x + dw, 0, 0);
-                        if (priveMousePosition.x < videoScreenPosition.x)
+                        curMouseWorldPoint = new Vector3(listObj.transform.localPosition.x + delta, 0, 0);
+                        listObj.transform.localPosition = new Vector3(listObj.transform.localPosition.x + delta, 0, 0);
+                        if (previousMousePosition.x < newMousePosition.x)
                             moveDir = 1;
-                        else if (priveMousePosition.x > videoScreenPosition.x)
+                        else if (previousMousePosition.x > newMousePosition.x)
                             moveDir = 2;
                     }
                 }
@@ -127,7 +127,7 @@ public class EditScenesScript1 : MonoBehaviour
                 moveDir = 0;
                 isMousePressed = false;
             }
-            priveMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, myTouch.mousePos1.z);
+            previousMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, myTouch.mousePos1.z);
         }
         listObj.transform.GetChild(Styleindex).transform.localScale = new Vector3(1.4f, 2.1f, 1f);
         listObj.transform.GetChild(Styleindex).transform.localPosition = new Vector3(listObj.transform.GetChild(Styleindex).transform.localPosition.x,

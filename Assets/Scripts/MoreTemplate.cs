@@ -8,14 +8,14 @@ public class MoreTemplate : MonoBehaviour
     public GUITexture windowsTexture;
     public GUITexture pageSelected;
 
-    private Vector3 priveMousePosition;
+    private Vector3 previousMousePosition;
     private Vector3 curMouseWorldPoint;
     private int moveDir;
     private float moveDist;
     private bool isMousePressed;
     public GUITexture back, title;
     public Texture title_en;
-    private bool popuWindow;
+    private bool showPopup;
 
 
 
@@ -34,7 +34,7 @@ public class MoreTemplate : MonoBehaviour
         {
             audio[0].Play();
         }
-        popuWindow = true;
+        showPopup = true;
     }
 
     void Awake()
@@ -86,15 +86,15 @@ public class MoreTemplate : MonoBehaviour
             {//物体水平移动
                 if (isMousePressed)
                 {
-                    Vector3 videoScreenPosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, listObj.transform.position.z);
-                    float dw = Camera.main.ScreenToWorldPoint(videoScreenPosition).x - Camera.main.ScreenToWorldPoint(priveMousePosition).x;
+                    Vector3 newMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, listObj.transform.position.z);
+                    float delta = Camera.main.ScreenToWorldPoint(newMousePosition).x - Camera.main.ScreenToWorldPoint(previousMousePosition).x;
                     if (Mathf.Abs(moveDist - myTouch.mousePos1.x) > 15)
                     {
-                        curMouseWorldPoint = new Vector3(listObj.transform.localPosition.x + dw, 0, 0);
-                        listObj.transform.localPosition = new Vector3(listObj.transform.localPosition.x + dw, 0, 0);
-                        if (priveMousePosition.x < videoScreenPosition.x)
+                        curMouseWorldPoint = new Vector3(listObj.transform.localPosition.x + delta, 0, 0);
+                        listObj.transform.localPosition = new Vector3(listObj.transform.localPosition.x + delta, 0, 0);
+                        if (previousMousePosition.x < newMousePosition.x)
                             moveDir = 1;
-                        else if (priveMousePosition.x > videoScreenPosition.x)
+                        else if (previousMousePosition.x > newMousePosition.x)
                             moveDir = 2;
                     }
                 }
@@ -160,7 +160,7 @@ public class MoreTemplate : MonoBehaviour
                 moveDir = 0;
                 isMousePressed = false;
             }
-            priveMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, myTouch.mousePos1.z);
+            previousMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, myTouch.mousePos1.z);
         }
         listObj.transform.GetChild(selectIndex).transform.localScale = new Vector3(1.5f, 1.5f, 1f);
         listObj.transform.GetChild(selectIndex).transform.localPosition = new Vector3(listObj.transform.GetChild(selectIndex).transform.localPosition.x,
@@ -189,11 +189,11 @@ public class MoreTemplate : MonoBehaviour
         }
         else if (myTouch.mousePhase == TouchPhase.Ended && windowsTexture.transform.GetChild(0).guiTexture.HitTest(myTouch.mousePos1))
         {
-            popuWindow = false;
+            showPopup = false;
         }
         else if (myTouch.mousePhase == TouchPhase.Ended && windowsTexture.transform.GetChild(3).guiTexture.HitTest(myTouch.mousePos1))
         {
-            popuWindow = false;
+            showPopup = false;
             if (!EditScenesScript1.RouletteTemplateList.Contains(selectIndex))
             {
                 EditScenesScript1.RouletteTemplateList.Add(selectIndex);
@@ -202,7 +202,7 @@ public class MoreTemplate : MonoBehaviour
             }
         }
 
-        if (popuWindow)
+        if (showPopup)
         {
             windowsTexture.enabled = true;
             windowsTexture.transform.GetChild(0).GetComponent<GUITexture>().enabled = true;

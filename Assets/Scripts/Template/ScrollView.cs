@@ -33,12 +33,12 @@ public class ScrollView : MonoBehaviour
 
     public AudioSource[] audio;
     private Vector3 curMouseWorldPoint;
-    private Vector3 priveMousePosition;
+    private Vector3 previousMousePosition;
     private int moveDir;
     private int inrex;
     private int page;                               //列表所在的页数
     private int selectIndex;
-    private Boolean popuWindow = false;
+    private Boolean showPopup = false;
     private bool isMousePressed = false;            //鼠标是否按下
     private bool DeleteSth = false;
     private bool canTouch = false;
@@ -159,7 +159,7 @@ public class ScrollView : MonoBehaviour
                 Application.LoadLevel(3);
                 break;
             case 8:
-                popuWindow = true;
+                showPopup = true;
                 Template_index = 8;
                 break;
         }
@@ -265,18 +265,18 @@ public class ScrollView : MonoBehaviour
                     var newMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, listObj.transform.position.z);
 
                     //鼠标移动的距离
-                    float delta = (Camera.main.ScreenToWorldPoint(newMousePosition).x - Camera.main.ScreenToWorldPoint(priveMousePosition).x);
+                    float delta = (Camera.main.ScreenToWorldPoint(newMousePosition).x - Camera.main.ScreenToWorldPoint(previousMousePosition).x);
 
                     if (Mathf.Abs(moveDist - myTouch.mousePos1.x) > 10)
                     {
                         //判断当鼠标移动超多多少才开始滚动
                         curMouseWorldPoint = new Vector3(listObj.transform.localPosition.x + delta, 0, 0);
                         listObj.transform.localPosition = new Vector3(listObj.transform.localPosition.x + delta, 0, 0);
-                        if (priveMousePosition.x < newMousePosition.x)
+                        if (previousMousePosition.x < newMousePosition.x)
                         {
                             moveDir = 1;
                         }
-                        else if (priveMousePosition.x > newMousePosition.x)
+                        else if (previousMousePosition.x > newMousePosition.x)
                         {
                             moveDir = 2;
                         }
@@ -355,7 +355,7 @@ public class ScrollView : MonoBehaviour
 
             }
             //转换为世界坐标系
-            priveMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, myTouch.mousePos1.z);
+            previousMousePosition = new Vector3(getLocalMouseX(myTouch.mousePos1.x), myTouch.mousePos1.y, myTouch.mousePos1.z);
         }
 
         float step = Time.deltaTime * speed;
@@ -372,11 +372,11 @@ public class ScrollView : MonoBehaviour
             }
             else if (guiTexture.transform.GetChild(0).guiTexture.HitTest(myTouch.mousePos1))
             {
-                popuWindow = false;
+                showPopup = false;
             }
             else if (guiTexture.transform.GetChild(3).guiTexture.HitTest(myTouch.mousePos1))
             {
-                popuWindow = false;
+                showPopup = false;
             }
             else if (removeAd.HitTest(myTouch.mousePos1))
             {
@@ -396,7 +396,7 @@ public class ScrollView : MonoBehaviour
         }
 
         //guiTexture.enabled用来控制在此页面加载guiTexture
-        if (popuWindow)
+        if (showPopup)
         {
 
             guiTexture.enabled = true;
