@@ -9,12 +9,12 @@ public class ContrlScript : MonoBehaviour
 	public GameObject guauges;
 	public GameObject guaugeIns;
     public GameObject EmptyObject;
-    private GameObject modol;
+    private GameObject secondRoulette;
 	private int guaugeNumOld = 0;
 	private int oneAngle;
 	private int index = 0;
     private int lastIndex; //记录切换
-	private int Variable = 0;
+	private int touchedIndex = 0;
 	public  static string[] component = new string[14];
     public static string[] component2 = new string[8];
     public Texture[] Panel_texture;
@@ -28,10 +28,10 @@ public class ContrlScript : MonoBehaviour
     public GUITexture removeAd;
     public GUITexture projectSelect;
     private string Result = string.Empty;
-    private static string Result1 = string.Empty;
+    private static string SecondResult = string.Empty;
     public AudioSource[] sounds;
-    private int number1; //存储随机数
-    private int number2; //存储随机数
+    private int mainSpinForce; //存储随机数
+    private int secondSpinForce; //存储随机数
     public static bool rotation = false;
     private int randomStop;
     private bool English = false;
@@ -48,10 +48,10 @@ public class ContrlScript : MonoBehaviour
     {
         touchs = new MyTouch();
         guaugeNum = mainRoulette_Blocknumber;
-        modol = GameObject.Find("2");
-        if (modol != null)
+        secondRoulette = GameObject.Find("2");
+        if (secondRoulette != null)
         {
-            if (this.transform == modol.transform)
+            if (this.transform == secondRoulette.transform)
             {
                 guaugeNum = SecondRoulette_Blocknumber;
             }
@@ -68,12 +68,12 @@ public class ContrlScript : MonoBehaviour
         if (ScrollView.Template_index == 6)
         {
         	
-            modol.SetActiveRecursively(true);
+            secondRoulette.SetActiveRecursively(true);
         }
         else
         {
         	
-            modol.SetActiveRecursively(false);
+            secondRoulette.SetActiveRecursively(false);
         }
     	
         if(ScrollView.selectDefine)//自定义大轮盘
@@ -84,15 +84,15 @@ public class ContrlScript : MonoBehaviour
             guaugeNum=r.namesList.Count;           
             if (r.styleId >= 5)
             {
-                int index = r.styleId - 5;
-                selectId = int.Parse(EditScenesScript1.RouletteTemplateList[index].ToString())+5;
+                int templateIndex = r.styleId - 5;
+                selectId = int.Parse(EditScenesScript1.RouletteTemplateList[templateIndex].ToString())+5;
             }
             else
             { selectId = r.styleId; }
         }
-        English = PlayerPrefs.GetInt("English_Open") == 1 ? true : false;
+        English = PlayerPrefs.GetInt("English_Open") == 1;
         GetComponent<Rigidbody>().angularDrag = 0.7f;
-        modol.transform.GetComponent<Rigidbody>().angularDrag = 0.7f;
+        secondRoulette.transform.GetComponent<Rigidbody>().angularDrag = 0.7f;
     }
     void Update()
     {  touchs.getMousePos();
@@ -100,7 +100,7 @@ public class ContrlScript : MonoBehaviour
         {
            Application.Quit(); //退出应用  
         }
-        if (English && this.transform != modol.transform)
+        if (English && this.transform != secondRoulette.transform)
         {
             projectSelect.transform.localPosition = new Vector3(0.2f, 0.01f, 0.01f);
             projectSelect.texture = texture_en[0];
@@ -114,8 +114,8 @@ public class ContrlScript : MonoBehaviour
             {
             	
                 this.transform.GetChild(1).renderer.material.mainTexture = Panel_texture[ScrollView.Template_index + 1];
-                modol.SetActiveRecursively(true);
-                modol.transform.GetChild(1).renderer.material.mainTexture = Panel_texture[ScrollView.Template_index];
+                secondRoulette.SetActiveRecursively(true);
+                secondRoulette.transform.GetChild(1).renderer.material.mainTexture = Panel_texture[ScrollView.Template_index];
             }
             else
             {
@@ -147,8 +147,8 @@ public class ContrlScript : MonoBehaviour
         {
             if (EditScenesScript1.Styleindex >= 5)//自定义
             {
-                int index = EditScenesScript1.Styleindex - 5;
-                this.transform.GetChild(1).renderer.material.mainTexture = PanelModol[int.Parse(EditScenesScript1.RouletteTemplateList[index].ToString())+5];
+                int templateIndex = EditScenesScript1.Styleindex - 5;
+                this.transform.GetChild(1).renderer.material.mainTexture = PanelModol[int.Parse(EditScenesScript1.RouletteTemplateList[templateIndex].ToString())+5];
             }
             else
             {this.transform.GetChild(1).renderer.material.mainTexture = PanelModol[EditScenesScript1.Styleindex];
@@ -156,7 +156,7 @@ public class ContrlScript : MonoBehaviour
         }
 
 
-        if (this.transform != modol.transform)
+        if (this.transform != secondRoulette.transform)
         {
             if (rotation == true)
             {
@@ -164,7 +164,7 @@ public class ContrlScript : MonoBehaviour
                 {
                     popupWindow = window.transform.GetComponent<PopupWindow>();
                     this.transform.rigidbody.angularDrag = 10f;
-                    modol.transform.rigidbody.angularDrag = 10f;
+                    secondRoulette.transform.rigidbody.angularDrag = 10f;
                     if (ScrollView.Template_index != 4)
                     {
                         if (popupWindow.gameObject.active == false)
@@ -190,7 +190,7 @@ public class ContrlScript : MonoBehaviour
                         popupWindow.transform.GetChild(1).guiText.material.color = Color.black;
                         if (ScrollView.Template_index == 6)
                         {
-                            popupWindow.transform.GetChild(1).guiText.text = "you select was ：  " + Result1 + " " + Result;
+                            popupWindow.transform.GetChild(1).guiText.text = "you select was ：  " + SecondResult + " " + Result;
                         }
                         else
                         {
@@ -202,7 +202,7 @@ public class ContrlScript : MonoBehaviour
                         popupWindow.transform.GetChild(1).guiText.material.color = Color.black;
                         if (ScrollView.Template_index == 6)
                         {
-                            popupWindow.transform.GetChild(1).guiText.text = "你选择的是：  " + Result1 + Result;
+                            popupWindow.transform.GetChild(1).guiText.text = "你选择的是：  " + SecondResult + Result;
                         }
                         else
                         {
@@ -226,8 +226,8 @@ public class ContrlScript : MonoBehaviour
         if (guaugeNumOld != guaugeNum)
         {
         	
-            int Uanguage = guauges.transform.GetChildCount();
-            for (int i = 0; i < Uanguage; i++)
+            int gaugeCount = guauges.transform.GetChildCount();
+            for (int i = 0; i < gaugeCount; i++)
             {
                 GameObject go = guauges.transform.GetChild(i).gameObject; //通过Transform的方式获取第i个子节点  	
                 Destroy(go);
@@ -260,12 +260,10 @@ public class ContrlScript : MonoBehaviour
                         {
                             break;
                         }
-                        string str = temp.Insert(j * 7, "\n");
-                        temp = str;
+                        temp = temp.Insert(j * 7, "\n");
                     }
                 }
-                int oneAngleX12 = 360 / guaugeNum;
-                go.transform.GetChild(1).localRotation = Quaternion.Euler(new Vector3(0, 0, 90 - oneAngleX12 / 2));
+                go.transform.GetChild(1).localRotation = Quaternion.Euler(new Vector3(0, 0, 90 - oneAngle / 2));
                 if (temp.Length > 6)
                 {
                     go.transform.GetChild(1).localScale = new Vector3(1, 1, 0);
@@ -275,7 +273,7 @@ public class ContrlScript : MonoBehaviour
 		}   
 		
 		
-		if (this.transform != modol.transform)
+		if (this.transform != secondRoulette.transform)
 		{
             if ((touchs.mousePhase == TouchPhase.Ended && leave.HitTest(touchs.mousePos1) && rotation == false))
             {
@@ -322,17 +320,17 @@ public class ContrlScript : MonoBehaviour
 			}
             else if (touchs.mousePhase == TouchPhase.Ended && start.HitTest(touchs.mousePos1))
             {
-                number1 = UnityEngine.Random.Range(10, 20);//随机数
+                mainSpinForce = UnityEngine.Random.Range(10, 20);//随机数
                 randomStop = UnityEngine.Random.Range(2, 6); 
                     if (rotation == false)
                     {
                         this.transform.GetComponent<Rigidbody>().angularDrag = 0.7f;
                         this.rigidbody.maxAngularVelocity = 99f;
-                        this.rigidbody.AddRelativeTorque(Vector3.back * (150 * number1));
-                        number2 = UnityEngine.Random.Range(5, 10);//随机数
-                        modol.transform.GetComponent<Rigidbody>().angularDrag = 0.7f;
-                        modol.rigidbody.maxAngularVelocity = 99f;
-                        modol.transform.GetComponent<Rigidbody>().AddRelativeTorque(-Vector3.back * (100 * number2));
+                        this.rigidbody.AddRelativeTorque(Vector3.back * (150 * mainSpinForce));
+                        secondSpinForce = UnityEngine.Random.Range(5, 10);//随机数
+                        secondRoulette.transform.GetComponent<Rigidbody>().angularDrag = 0.7f;
+                        secondRoulette.rigidbody.maxAngularVelocity = 99f;
+                        secondRoulette.transform.GetComponent<Rigidbody>().AddRelativeTorque(-Vector3.back * (100 * secondSpinForce));
                         rotation = true;
                     }
             }
@@ -347,8 +345,8 @@ public class ContrlScript : MonoBehaviour
         }}
 		if (ScrollView.Rendering == true)//选择样式时候,刻度文本隐藏
         {
-            int anguar = guauges.transform.GetChildCount();
-            for (int i = 0; i < anguar; i++)
+            int gaugeCount = guauges.transform.GetChildCount();
+            for (int i = 0; i < gaugeCount; i++)
             {
                 GameObject go = guauges.transform.GetChild(i).gameObject;
                 go.transform.GetChild(1).GetComponent<TextMesh>().text = component[i];
@@ -356,9 +354,9 @@ public class ContrlScript : MonoBehaviour
                 GameObject go2 = guauges.transform.GetChild(i).gameObject;
                 go2.transform.GetChild(0).renderer.enabled = false;
             }
-            if (this.transform == modol.transform)
+            if (this.transform == secondRoulette.transform)
             {
-                for (int i = 0; i < anguar; i++)
+                for (int i = 0; i < gaugeCount; i++)
                 {
                     GameObject go = guauges.transform.GetChild(i).gameObject;
                     go.transform.GetChild(1).GetComponent<TextMesh>().text = component2[i];
@@ -372,7 +370,7 @@ public class ContrlScript : MonoBehaviour
         }
 		Vector3 gotAngle = this.transform.localEulerAngles;
 		index = Mathf.FloorToInt(gotAngle.z / oneAngle);
-        if (index != lastIndex && this.transform != modol.transform)
+        if (index != lastIndex && this.transform != secondRoulette.transform)
         {
             if (SetScenesScript.is_Sound_on == true)
             {
@@ -380,14 +378,12 @@ public class ContrlScript : MonoBehaviour
             }
         }
         lastIndex = index;
-		string tempString  = component[index];
-		Result = tempString;
-		if (this.transform == modol.transform)
+		Result = component[index];
+		if (this.transform == secondRoulette.transform)
 		{
-			Vector3 gotAngle2 = this.modol.transform.localEulerAngles;
+			Vector3 gotAngle2 = this.secondRoulette.transform.localEulerAngles;
 			index = Mathf.FloorToInt(gotAngle2.z / oneAngle);
-			string tempString2 = component2 [index];
-			Result1 = tempString2;
+			SecondResult = component2[index];
 		}	
 	}
 
@@ -417,7 +413,7 @@ public class ContrlScript : MonoBehaviour
 				}
 				Destroy (go); // 销毁go 
 				index = (int)angle / oneAngle;
-				Variable = index;
+				touchedIndex = index;
 				} 
 			} 
 		}
