@@ -29,17 +29,17 @@ public class LoadXMLScript : MonoBehaviour {
 		 for(int i=0;i<ScrollView.RoulettesList.Count;i++){
 		   Roulette rl=(Roulette)ScrollView.RoulettesList[i];
 		   //创建二级节点
-		   XmlElement element1=doc.CreateElement("Roulette");
+		   XmlElement rouletteElement=doc.CreateElement("Roulette");
 		   
 		   //给"Roulette"节点添加属性name
-		   element1.SetAttribute("name",rl.name);
-		   element1.SetAttribute("sid",rl.styleId.ToString());
-		   root.AppendChild(element1);
+		   rouletteElement.SetAttribute("name",rl.name);
+		   rouletteElement.SetAttribute("sid",rl.styleId.ToString());
+		   root.AppendChild(rouletteElement);
 	
            for(int j=0;j<rl.namesList.Count;j++){
                XmlElement e=doc.CreateElement("Item");
 		       e.SetAttribute("name",(string)rl.namesList[j]);	   
-			   element1.AppendChild(e);	
+			   rouletteElement.AppendChild(e);	
 				}
 		   }
 		   
@@ -56,15 +56,15 @@ public class LoadXMLScript : MonoBehaviour {
 		}	
 		 FileStream fs=new FileStream(Application.persistentDataPath+"//Roulette.xml",FileMode.Open,FileAccess.Read,FileShare.Read);
 		//用FileStream获取文件，然后将它加载到XmlTextReader中
-		XmlTextReader wjfxml=new XmlTextReader(fs);
-		wjfxml.XmlResolver=null;
+		XmlTextReader reader=new XmlTextReader(fs);
+		reader.XmlResolver=null;
 		  ScrollView.RoulettesList.Clear();
-		XmlDocument wjfdoc=new XmlDocument();	
-		wjfdoc.Load(wjfxml);
-		wjfxml.Close();
+		XmlDocument doc=new XmlDocument();	
+		doc.Load(reader);
+		reader.Close();
 		
 		//初步查找到根节点.
-		XmlNode node=wjfdoc.SelectSingleNode("Roulettes");
+		XmlNode node=doc.SelectSingleNode("Roulettes");
 		
 		XmlNodeList xnl=node.ChildNodes;
 		foreach(XmlNode firstnode in xnl)

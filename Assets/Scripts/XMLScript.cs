@@ -12,13 +12,13 @@ public class XMLScript {
 		  doc.AppendChild(decl);
 		  XmlNode root=doc.CreateElement("Templates");
 		  
-		  XmlElement element1=doc.CreateElement("Template");		   
-		  element1.SetAttribute("name","templateID");		   
-		  root.AppendChild(element1);
+		  XmlElement templateElement=doc.CreateElement("Template");		   
+		  templateElement.SetAttribute("name","templateID");		   
+		  root.AppendChild(templateElement);
 		  for(int j=0;j<EditScenesScript1.RouletteTemplateList.Count;j++){
                XmlElement e=doc.CreateElement("Item");
 		       e.SetAttribute("name",EditScenesScript1.RouletteTemplateList[j].ToString());	   
-			   element1.AppendChild(e);	
+			   templateElement.AppendChild(e);	
 		   }
 		  doc.AppendChild(root);
 		  //保存XML文件
@@ -34,15 +34,15 @@ public class XMLScript {
 		}	
 		 FileStream fs=new FileStream(Application.persistentDataPath+"//Template.xml",FileMode.Open,FileAccess.Read,FileShare.Read);
 		//用FileStream获取文件，然后将它加载到XmlTextReader中
-		XmlTextReader wjfxml=new XmlTextReader(fs);
-		wjfxml.XmlResolver=null;
+		XmlTextReader reader=new XmlTextReader(fs);
+		reader.XmlResolver=null;
 		  EditScenesScript1.RouletteTemplateList.Clear();
-		XmlDocument wjfdoc=new XmlDocument();	
-		wjfdoc.Load(wjfxml);
-		wjfxml.Close();
+		XmlDocument doc=new XmlDocument();	
+		doc.Load(reader);
+		reader.Close();
 		
 		//初步查找到根节点.
-		XmlNode node=wjfdoc.SelectSingleNode("Templates");
+		XmlNode node=doc.SelectSingleNode("Templates");
 		
 		XmlNodeList xnl=node.ChildNodes;
 		foreach(XmlNode firstnode in xnl)
