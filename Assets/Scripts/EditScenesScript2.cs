@@ -28,7 +28,7 @@ public class EditScenesScript2 : MonoBehaviour
 
     private Rect touchRect;
 
-    private int tag;
+    private int inputIndex;
     // Use this for initialization
     void Start()
     {
@@ -149,7 +149,7 @@ public class EditScenesScript2 : MonoBehaviour
             if (!dragMove && touch.mousePhase == TouchPhase.Ended && list.transform.GetChild(i).transform.GetChild(2).guiTexture.HitTest(touch.mousePos1))
             {
                 keyboard = iPhoneKeyboard.Open(inputText);
-                tag = i;
+                inputIndex = i;
                 break;
             }
         }
@@ -162,12 +162,12 @@ public class EditScenesScript2 : MonoBehaviour
                 inputText = keyboard.text.Substring(0, Mathf.Min(8, keyboard.text.Length));
             if (keyboard.done && inputText != null)
             {
-                if (!list.transform.GetChild(tag).transform.GetChild(2).GetComponent<GUITexture>().enabled)
-                    m.namesList.Remove(list.transform.GetChild(tag).transform.GetChild(0).GetComponent<GUIText>().text);
-                list.transform.GetChild(tag).transform.GetChild(2).GetComponent<GUITexture>().enabled = false;
-                list.transform.GetChild(tag).transform.GetChild(0).GetComponent<GUIText>().text = inputText;
-                ContrlScript.component[tag] = inputText;
-                m.namesList.Add(ContrlScript.component[tag]);
+                if (!list.transform.GetChild(inputIndex).transform.GetChild(2).GetComponent<GUITexture>().enabled)
+                    m.namesList.Remove(list.transform.GetChild(inputIndex).transform.GetChild(0).GetComponent<GUIText>().text);
+                list.transform.GetChild(inputIndex).transform.GetChild(2).GetComponent<GUITexture>().enabled = false;
+                list.transform.GetChild(inputIndex).transform.GetChild(0).GetComponent<GUIText>().text = inputText;
+                ContrlScript.component[inputIndex] = inputText;
+                m.namesList.Add(ContrlScript.component[inputIndex]);
                 inputText = string.Empty;
                 keyboard = null;
             }
@@ -195,11 +195,11 @@ public class EditScenesScript2 : MonoBehaviour
         //重新排序
         float y = list.transform.GetChild(0).transform.localPosition.y;
         float x = list.transform.GetChild(0).transform.localPosition.x;
-        float ly = list.transform.GetChild(0).transform.localPosition.z;
+        float z = list.transform.GetChild(0).transform.localPosition.z;
 
         for (int i = 0; i < list.transform.GetChildCount(); i++)
         {
-            list.transform.GetChild(i).transform.localPosition = new Vector3(x,y-i*0.16f,ly);
+            list.transform.GetChild(i).transform.localPosition = new Vector3(x,y-i*0.16f,z);
         }
         if (listCount <= 4)
         {

@@ -25,7 +25,7 @@ public class ToolScript {
 	}
 	
 	public void setName(string _name){
-	    name=_name;;
+	    name=_name;
 	}
 	
 	public string getName(){

@@ -524,11 +524,10 @@ public class ScrollView : MonoBehaviour
             string str = ((Roulette)RoulettesList[i]).name;
             if (str.Length > 4)
             {
-                int cout = (int)str.Length / 4;
-                for (int j = 1; j < cout + 1; j++)
+                int count = str.Length / 4;
+                for (int j = 1; j < count + 1; j++)
                 {
-                    string news = str.Insert(j * 5 - 1, "\n");
-                    str = news;
+                    str = str.Insert(j * 5 - 1, "\n");
                 }
             }
             AddItem().transform.GetChild(0).transform.GetComponent<TextMesh>().text = str;
