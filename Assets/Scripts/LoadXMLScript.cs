@@ -66,22 +66,22 @@ public class LoadXMLScript : MonoBehaviour {
 		//初步查找到根节点.
 		XmlNode node=doc.SelectSingleNode("Roulettes");
 		
-		XmlNodeList xnl=node.ChildNodes;
-		foreach(XmlNode firstnode in xnl)
+		XmlNodeList rouletteNodes=node.ChildNodes;
+		foreach(XmlNode rouletteNode in rouletteNodes)
 		{
 		
 		//解析名为Roulette的节点.
-		XmlElement xe1=(XmlElement)(firstnode);
-		Roulette rl=new Roulette(xe1.GetAttribute("name"));
-        rl.styleId=int.Parse(xe1.GetAttribute("sid"));
+		XmlElement rouletteElement=(XmlElement)rouletteNode;
+		Roulette rl=new Roulette(rouletteElement.GetAttribute("name"));
+        rl.styleId=int.Parse(rouletteElement.GetAttribute("sid"));
 		
 		//通过相应的Roulette节点，获得其子集节点
-		XmlNodeList xxnl=xe1.ChildNodes;
+		XmlNodeList itemNodes=rouletteElement.ChildNodes;
 		
-		foreach(XmlNode lastNode in xxnl)
+		foreach(XmlNode itemNode in itemNodes)
 		{
-			   XmlElement xe2=(XmlElement)(lastNode);
-		     rl.namesList.Add(xe2.GetAttribute("name"));		
+			   XmlElement itemElement=(XmlElement)itemNode;
+		     rl.namesList.Add(itemElement.GetAttribute("name"));		
 			
 		}	
 		 ScrollView.RoulettesList.Add(rl);

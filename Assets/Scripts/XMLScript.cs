@@ -44,20 +44,20 @@ public class XMLScript {
 		//初步查找到根节点.
 		XmlNode node=doc.SelectSingleNode("Templates");
 		
-		XmlNodeList xnl=node.ChildNodes;
-		foreach(XmlNode firstnode in xnl)
+		XmlNodeList templateNodes=node.ChildNodes;
+		foreach(XmlNode templateNode in templateNodes)
 		{
 		
 		//解析名为Template的节点.
-		XmlElement xe1=(XmlElement)(firstnode);
+		XmlElement templateElement=(XmlElement)templateNode;
 		
 		//通过相应的Template节点，获得其子集节点
-		XmlNodeList xxnl=xe1.ChildNodes;
+		XmlNodeList itemNodes=templateElement.ChildNodes;
 		
-		foreach(XmlNode lastNode in xxnl)
+		foreach(XmlNode itemNode in itemNodes)
 		{
-			   XmlElement xe2=(XmlElement)(lastNode);
-		     EditScenesScript1.RouletteTemplateList.Add(int.Parse(xe2.GetAttribute("name")));		
+			   XmlElement itemElement=(XmlElement)itemNode;
+		     EditScenesScript1.RouletteTemplateList.Add(int.Parse(itemElement.GetAttribute("name")));		
 			
 		}	
 		
