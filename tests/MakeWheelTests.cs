@@ -36,6 +36,14 @@ namespace Tests
             Assert.Contains("<Item name=\"饺子\" />", xml);
             Assert.Matches("window/text \"你选择的是： (面条|米饭|饺子)\"", run.Do("tap start", "wait 20"));
             Run.NoExceptions();
+
+            run.Do("tap window/back", "tap List/0");
+            Make(run, "一周", "一", "二", "三", "四", "五", "六", "日");
+            run.Do("tap start", "wait 1");
+            var wheel = Run.Find("wheel");
+            wheel.rigidbody.angularVelocity = default;
+            wheel.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, 358));
+            Assert.Contains("window/text \"你选择的是： 日\"", run.Do("wait 1"));
         }
 
         [Fact]

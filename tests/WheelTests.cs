@@ -24,7 +24,9 @@ namespace Tests
                 Assert.StartsWith("level 3", screen);
                 Assert.Contains("wheel/panel [panel_" + (item == 5 ? 5 : item - 1) + "]", screen);
                 Assert.Equal(blocks[item - 1], Blocks("wheel"));
-                Assert.StartsWith("level 0", run.Do("tap leave"));
+                string menu = run.Do("tap leave");
+                Assert.StartsWith("level 0", menu);
+                Assert.DoesNotContain("sound click x", menu);
             }
             Run.NoExceptions();
         }

@@ -295,7 +295,7 @@ public class ContrlScript : MonoBehaviour
 
                 Application.LoadLevel(0);
             }
-			if (touchs.mousePhase == TouchPhase.Ended && leave.HitTest(touchs.mousePos1))
+			else if (touchs.mousePhase == TouchPhase.Ended && leave.HitTest(touchs.mousePos1))
 			{
                 if (rotation == false)
                 {
@@ -369,7 +369,7 @@ public class ContrlScript : MonoBehaviour
 
         }
 		Vector3 gotAngle = this.transform.localEulerAngles;
-		index = Mathf.FloorToInt(gotAngle.z / oneAngle);
+		index = Mathf.Min(Mathf.FloorToInt(gotAngle.z / oneAngle), guaugeNum - 1);
         if (index != lastIndex && this.transform != secondRoulette.transform)
         {
             if (SetScenesScript.is_Sound_on == true)
@@ -412,7 +412,7 @@ public class ContrlScript : MonoBehaviour
 					angle = 360 - angle;
 				}
 				Destroy (go); // 销毁go 
-				index = (int)angle / oneAngle;
+				index = Mathf.Min((int)angle / oneAngle, guaugeNum - 1);
 				touchedIndex = index;
 				} 
 			} 
