@@ -50,8 +50,8 @@ namespace Example
                     break;
                 case "drag":
                     string[] parts = rest.Split(' ');
-                    if (parts.Length != 3 || !Point(parts[0], out mouse)) return;
-                    Vector3 from = mouse, by = new Vector3(Number(parts[1]), Number(parts[2]), 0);
+                    if (parts.Length != 3 || !Number(parts[1], out float dx) || !Number(parts[2], out float dy) || !Point(parts[0], out mouse)) return;
+                    Vector3 from = mouse, by = new Vector3(dx, dy, 0);
                     Frame(true);
                     for (int k = 1; k <= DragSteps; k++)
                     {
@@ -64,7 +64,8 @@ namespace Example
                     if (!Player.Type(rest)) output.WriteLine("no keyboard is open");
                     break;
                 case "wait":
-                    Idle((int)Math.Round(Number(rest) / Player.FrameTime) - 1);
+                    if (!Number(rest, out float seconds)) return;
+                    Idle((int)Math.Round(seconds / Player.FrameTime) - 1);
                     break;
                 case "key":
                     if (rest != "escape") { output.WriteLine("unknown key: " + rest); return; }
@@ -89,7 +90,12 @@ namespace Example
             for (int i = 0; i < frames; i++) Frame(false);
         }
 
-        static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+        bool Number(string text, out float number)
+        {
+            if (float.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number)) return true;
+            output.WriteLine("not a number: " + text);
+            return false;
+        }
 
         // The point on screen of an object: a GUITexture's rect centre, else where its position falls.
         bool Point(string name, out Vector3 point)

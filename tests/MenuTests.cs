@@ -25,6 +25,16 @@ namespace Tests
             Assert.DoesNotContain("List/0/title", next);
             Assert.Contains("List/0/title [menu_zh_0] @80,320", run.Do("drag List/9 100 0"));
             Assert.Contains("List/9/name", run.Do("drag List/4 100 0", "drag List/4 -100 0"));
+            string bad = run.Do("drag List/9 -100 zero", "wait x");
+            Assert.Contains("not a number: zero", bad);
+            Assert.Contains("not a number: x", bad);
+
+            for (int i = 0; i < 8; i++) ScrollView.RoulettesList.Add(saved);
+            LoadXMLScript.SaveRoulettesList();
+            using var full = new Run(first.data);
+            Assert.Equal(18, Run.Find("List").transform.childCount);
+            full.Do("drag List/4 -100 0");
+            Assert.Contains("List/9/name \"abcd\\nefgh\\nij\" @80,320", full.Do("drag List/13 -100 0"));
         }
 
         [Fact]

@@ -106,7 +106,7 @@ public class MoreTemplate : MonoBehaviour
                     if (moveDir == 2)
                     {
                         index = Mathf.CeilToInt(Mathf.Abs(transform.localScale.x));
-                        if (page < listCount / 9)
+                        if (page < (listCount - 1) / 9)
                         {
                             page = page + 1;
                             pageSelected.transform.localPosition = pageSelected.transform.localPosition + new Vector3(0.15f, 0, 0);
@@ -117,7 +117,7 @@ public class MoreTemplate : MonoBehaviour
                         }
                         else
                         {
-                            page = listCount / 9;
+                            page = (listCount - 1) / 9;
                         }
                         curMouseWorldPoint = new Vector3(-index * page, 0, 0);
                     }

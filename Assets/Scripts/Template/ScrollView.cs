@@ -295,13 +295,13 @@ public class ScrollView : MonoBehaviour
                         if (listCount > 9)
                         {
                             //判断这页是否最后一页
-                            if (page < listCount / 9)
+                            if (page < (listCount - 1) / 9)
                             {
                                 page++;
                             }
                             else
                             {
-                                page = listCount / 9;
+                                page = (listCount - 1) / 9;
                             }
                         }
                         else
